@@ -20,7 +20,7 @@ namespace AlvaLin
                     \/              \/         \/        \/ 
             ");
             System.Threading.Thread.Sleep(1000);
-            string url1 = "https://updates.example/appfiles/master/";
+            string url1 = args.Length > 0 ? args[0] : "https://updates.example/appfiles/master/";
             string[] fileNames = { "MELNERAUtilities.dll", "ATMOS.Win.exe", "ATMOS.Module.dll", "ATMOS.Module.Win.dll", "Model.xafml" };
             foreach (string fileName  in fileNames)
             {
