@@ -10,6 +10,7 @@ namespace AlvaLin
             foreach (System.Diagnostics.Process proc in procs)
             {
                 proc.Kill();
+                proc.WaitForExit();
             }
             Console.WriteLine(@"
                  _____________________   ________    _________
@@ -26,10 +27,6 @@ namespace AlvaLin
             {
                 string currentPath = Environment.CurrentDirectory;
                 string replaceFile = currentPath + string.Format("\\{0}", fileName);
-                if (System.IO.File.Exists(replaceFile))
-                {
-                    System.IO.File.Delete(replaceFile);
-                }
                 string url = url1 + fileName;
                 try
                 {
@@ -39,7 +36,12 @@ namespace AlvaLin
                     System.Net.ServicePointManager.Expect100Continue = true;
                     System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls12;
                     client.Headers.Add("User-Agent", "Mozilla/5.0 (Windows NT 6.1; Win64; x64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/46.0.2490.33 Safari/537.36");
-                    client.DownloadFile(preparedUri, currentPath + string.Format("\\{0}",fileName));
+                    client.DownloadFile(preparedUri, replaceFile + ".new");
+                    if (System.IO.File.Exists(replaceFile))
+                    {
+                        System.IO.File.Delete(replaceFile);
+                    }
+                    System.IO.File.Move(replaceFile + ".new", replaceFile);
                     Console.WriteLine("Hoan thanh tai file: " + fileName);
                     Console.WriteLine("-------------------------------");
                 }

@@ -20,8 +20,10 @@ check replaces replaced
 sleep 2; check restarts grep -q "ATMOS.Win stand-in started" out
 
 cd "$(mktemp -d)"
+echo old > Model.xafml
 update http://127.0.0.1:9/appfiles/master/
 check "reports errors" [ "$(grep -c "Phat sinh loi! Hay kiem tra ket noi internet." out)" = 5 ]
+check "keeps old files" grep -qx old Model.xafml
 
 kill $server
 echo "$pass passed, $fail failed"
