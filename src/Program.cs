@@ -21,13 +21,13 @@ namespace AlvaLin
                     \/              \/         \/        \/ 
             ");
             System.Threading.Thread.Sleep(1000);
-            string url1 = args.Length > 0 ? args[0] : "https://updates.example/appfiles/master/";
+            string baseUrl = args.Length > 0 ? args[0] : "https://updates.example/appfiles/master/";
             string[] fileNames = { "MELNERAUtilities.dll", "ATMOS.Win.exe", "ATMOS.Module.dll", "ATMOS.Module.Win.dll", "Model.xafml" };
             foreach (string fileName  in fileNames)
             {
                 string currentPath = Environment.CurrentDirectory;
                 string replaceFile = currentPath + string.Format("\\{0}", fileName);
-                string url = url1 + fileName;
+                string url = baseUrl + fileName;
                 try
                 {
                     Console.WriteLine("Bat dau tai file " + fileName);
